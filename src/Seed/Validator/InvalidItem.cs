@@ -1,0 +1,4 @@
+namespace VallaLio.Seed.Validator
+{
+    public record InvalidItem(string Message, string Code);
+}
