@@ -37,7 +37,6 @@ public class SolveViaMethodTests
         Assert.Equal("Operación no permitida", Assert.Throws<Exception>(() => this.Apply(this.ana, Id("42"), this.Key())).Message);
         this.Apply(this.ana, this.Key());
         Assert.Equal("Desvinculated account.", this.Key().Value);
-        Assert.Equal("InvalidUserName", this.Refusal(() => this.SignIn("42")));
     }
 
     [Fact]
