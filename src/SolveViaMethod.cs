@@ -42,9 +42,9 @@ namespace VallaLio.Business.Membership.Domain.AuthMethodContext
 
             List<InvalidItem> invalidItems = new List<InvalidItem>();
 
-            if (briredexUserIdAttData != null || (cryptoBriredexKeyAttData != null && cryptoBriredexKeyAttData?.Value != "Desvinculated account."))
+            if (briredexUserIdAttData != null || (cryptoBriredexKeyAttData != null && cryptoBriredexKeyAttData.Value != "Desvinculated account."))
             {
-                if (cryptoBriredexKeyAttData == null || cryptoBriredexKeyAttData?.Value == "Desvinculated account.")
+                if (cryptoBriredexKeyAttData == null || cryptoBriredexKeyAttData.Value == "Desvinculated account.")
                 {
                     //Vinculación
                     string cryptoKey = Crypto.GetHash(briredexUserIdAttData?.Value);
@@ -83,7 +83,7 @@ namespace VallaLio.Business.Membership.Domain.AuthMethodContext
                             AuthMethodCode = CodeConst.AuthMethod.Briredex.Code
                         });
                     }
-                    else if (cryptoBriredexKeyAttData?.Value == "Desvinculated account.")
+                    else if (cryptoBriredexKeyAttData.Value == "Desvinculated account.")
                     {
                         //Volver a vincular la cuenta
                         authMethod.Value = cryptoKey;
